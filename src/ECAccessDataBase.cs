@@ -59,7 +59,9 @@ namespace ESProductDataBase2
 			}
 			catch
 			{
-				key.Close();
+				// OpenSubKey returns null for a missing key, so both a missing key and a missing
+				// value end here.
+				key?.Close();
 				return unchecked((int)0x03040001);
 			}
 			

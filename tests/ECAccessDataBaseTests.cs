@@ -36,13 +36,16 @@ namespace ESProductDataBase2.Tests
 		}
 
 		[Fact]
-		public void InitializeReturnsErrorWithoutInstallPath()
+		public void InitializeReturnsErrorWithoutInstallPathOrKey()
 		{
 			TestInstall.Register();
 			using( RegistryKey key = Registry.LocalMachine.OpenSubKey( TestInstall.REGISTRY_KEY, true ) )
 			{
 				key.DeleteValue( "InstallPath" );
 			}
+			Assert.Equal( unchecked((int)0x03040001), new ECAccessDataBase().Initialize() );
+
+			Registry.LocalMachine.DeleteSubKeyTree( TestInstall.REGISTRY_KEY );
 			Assert.Equal( unchecked((int)0x03040001), new ECAccessDataBase().Initialize() );
 		}
 
