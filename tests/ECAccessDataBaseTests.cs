@@ -52,15 +52,6 @@ namespace ESProductDataBase2.Tests
 		//----------------------
 		// レコードの取得
 		//----------------------
-		private static ECAccessDataBase MakeInitialized( out string szInstallPath )
-		{
-			ECAccessDataBase	cAccessDataBase = new ECAccessDataBase();
-
-			szInstallPath = TestInstall.Register();
-			Assert.Equal( 0, cAccessDataBase.Initialize() );
-			return cAccessDataBase;
-		}
-
 		private static void MakeNameFile( string szPath, string szName )
 		{
 			TestInstall.Run( szPath, "CREATE TABLE T ( ID INTEGER, Name TEXT );" );
@@ -80,7 +71,7 @@ namespace ESProductDataBase2.Tests
 		public void GetDataTableReadsDefaultAndLanguageFolders()
 		{
 			string				szInstallPath;
-			ECAccessDataBase	cAccessDataBase = MakeInitialized( out szInstallPath );
+			ECAccessDataBase	cAccessDataBase = TestInstall.MakeInitialized( out szInstallPath );
 
 			MakeNameFile( szInstallPath + "ProductDataBase2/DataBase/Names.mdb", "default" );
 			MakeNameFile( szInstallPath + "ProductDataBase2/DataBaseJ/Names.mdb", "japanese" );
@@ -95,7 +86,7 @@ namespace ESProductDataBase2.Tests
 		public void GetDataTableReturnsErrors()
 		{
 			string				szInstallPath;
-			ECAccessDataBase	cAccessDataBase = MakeInitialized( out szInstallPath );
+			ECAccessDataBase	cAccessDataBase = TestInstall.MakeInitialized( out szInstallPath );
 			DataTable			dtTable = new DataTable();
 
 			MakeNameFile( szInstallPath + "ProductDataBase2/DataBase/Names.mdb", "default" );
@@ -114,7 +105,7 @@ namespace ESProductDataBase2.Tests
 		public void GetDefParamDataReadsRequestedBytes()
 		{
 			string				szInstallPath;
-			ECAccessDataBase	cAccessDataBase = MakeInitialized( out szInstallPath );
+			ECAccessDataBase	cAccessDataBase = TestInstall.MakeInitialized( out szInstallPath );
 			byte[]				cData = new byte[5];
 
 			File.WriteAllBytes( szInstallPath + "ProductDataBase2/DataBase/Param.dat", new byte[] { 1, 2, 3, 4, 5, 6 } );

@@ -16,8 +16,9 @@ namespace ESProductDataBase2.Tests
 
 		public ConnectionInstall()
 		{
-			string				szPath = TestInstall.Register() + "ProductDataBase2/DataBase/Connection.mdb";
-			ECAccessDataBase	cAccessDataBase = new ECAccessDataBase();
+			string				szInstallPath;
+			ECAccessDataBase	cAccessDataBase = TestInstall.MakeInitialized( out szInstallPath );
+			string				szPath = szInstallPath + "ProductDataBase2/DataBase/Connection.mdb";
 
 			TestInstall.Run( szPath, File.ReadAllText( Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Connection.sql" ) ) );
 			TestInstall.Run( szPath, "ALTER TABLE D_ConnectValidCPU ADD [SeriesA] BOOLEAN;" );
@@ -42,7 +43,6 @@ namespace ESProductDataBase2.Tests
 				new object[] { 102, 1, 32, 43, 1 }, new object[] { 102, 2, 33, 44, 1 },
 				new object[] { 103, 1, 34, 45, 1 }, new object[] { 102, 1, 35, 46, 2 } );
 
-			Assert.Equal( 0, cAccessDataBase.Initialize() );
 			this.m_cCnctDataBase = new ECCnctDataBase( ref cAccessDataBase );
 		}
 	}

@@ -30,7 +30,18 @@ namespace ESProductDataBase2.Tests
 			return szInstallPath;
 		}
 
-		// Runs each statement on the SQLite file at szPath, made if missing; "?" takes the next value.
+		// Registers a new install folder and returns an ECAccessDataBase initialized on it.
+		public static ECAccessDataBase MakeInitialized( out string szInstallPath )
+		{
+			ECAccessDataBase	cAccessDataBase = new ECAccessDataBase();
+
+			szInstallPath = Register();
+			Assert.Equal( 0, cAccessDataBase.Initialize() );
+			return cAccessDataBase;
+		}
+
+		// Runs szSQL on the SQLite file at szPath, made if missing, once for each row of values
+		// (once when none is given); each "?" takes the row's next value.
 		public static void Run( string szPath, string szSQL, params object[][] aryRows )
 		{
 			Directory.CreateDirectory( Path.GetDirectoryName( szPath ) );
