@@ -383,8 +383,8 @@ namespace ESProductDataBase2
 
 			for( i = 1; i < aryString.Count; i++ )
 			{
-				// For example, title "FROM" with items A and B and separator "," gives "FROM A , B
-				// ".
+				// For example, title "FROM" with items A and B and separator ","
+				// gives "FROM A , B ".
 				szBuf = szBuf + " " + szSeparater + " " + aryString[i].ToString();
 			}
 
